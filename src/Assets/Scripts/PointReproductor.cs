@@ -66,6 +66,10 @@ namespace Sources.Scripts
                 newPosition = Vector2.Lerp(startPosition, endPosition, posicionActual / (float)videoPlayer.length);
                 progress = (float)(videoPlayer.time / videoPlayer.length);
                 newPosition = Vector2.Lerp(startPosition, endPosition, progress);
+                if (!isDragging)
+                {
+                    ballRectTransform.localPosition = newPosition;
+                }
                 counterText.text = ContadorDeVideo.ConvertirIntAHoraMinutoSegundo((int)obtenerTiempoDelVideoPorCirculo());
             }
             mousePosition = GetPointerCanvasLocalPosition();

@@ -359,7 +359,7 @@ public class CreadorDeSegmentos : MonoBehaviour
 
         segmentoRepository.getSegmentos().Clear();
         segmentoRepository.saveSegmento(segmentos);
-        
+        filtrarSegmentos(segmentos);
     }
 
     //funcion que filtra en cualquiere momento los segmentos que ya existen en la lista de segmentos
@@ -384,6 +384,10 @@ public class CreadorDeSegmentos : MonoBehaviour
     }
 
     public void volverAlMenu(){
+        //se guardan los segmentos antes de vaciar la lista, y ningun guardado posterior escribe la lista vacia
+        guardarSegmentos();
+        CancelInvoke("guardarSegmentos");
+        jsonAsociado = null;
         DestruirTodos();
         menuInicial.SetActive(true);
     }
