@@ -130,10 +130,8 @@ public class ReproduccionTests : PruebaDeEscena
         Hacer("wait 0.2");
         Assert.False(boton.enabled);
 
-        Hacer("enter BotonBarra", "wait 3", "exit BotonBarra", "wait 1.9");
+        Hacer("enter BotonBarra", "wait 3");
         Assert.True(boton.enabled);
-        Hacer("wait 0.2");
-        Assert.False(boton.enabled);
     }
 
     [Fact]

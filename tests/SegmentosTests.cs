@@ -185,14 +185,7 @@ public class SegmentosTests : PruebaDeEscena
         Transform ultima = Host.Find("Segmento(Clone)#5").transform;
         Assert.Equal(1600, ultima.position.x);
 
-        Hacer("click SegmentosDerecha", "wait 2");
-        float movida = ultima.position.x;
-        Assert.InRange(movida, 0, 1056);
-        Hacer("click SegmentosDerecha", "wait 2");
-        Assert.Equal(movida, ultima.position.x);
-
-        Hacer("click SegmentosIzquierda", "wait 2");
-        Assert.True(ultima.position.x > movida);
+        DesplazarHastaElCentro(ultima, "SegmentosDerecha", "SegmentosIzquierda");
     }
 
     [Fact]
@@ -202,12 +195,18 @@ public class SegmentosTests : PruebaDeEscena
         Transform ultima = Host.Find("Dirigidor(Clone)#3").transform;
         Assert.Equal(1100, ultima.position.x);
 
-        Hacer("click InicioDerecha", "wait 2");
+        DesplazarHastaElCentro(ultima, "InicioDerecha", "InicioIzquierda");
+    }
+
+    // La última tarjeta va a la izquierda hasta pasar el centro y ahí se detiene; con el otro botón vuelve.
+    private static void DesplazarHastaElCentro(Transform ultima, string derecha, string izquierda)
+    {
+        Hacer("click " + derecha, "wait 2");
         float movida = ultima.position.x;
         Assert.True(movida < 1056);
-        Hacer("click InicioDerecha", "wait 2");
+        Hacer("click " + derecha, "wait 2");
         Assert.Equal(movida, ultima.position.x);
-        Hacer("click InicioIzquierda", "wait 2");
+        Hacer("click " + izquierda, "wait 2");
         Assert.True(ultima.position.x > movida);
     }
 

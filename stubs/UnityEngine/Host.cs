@@ -16,6 +16,7 @@ namespace UnityEngine
     {
         internal static readonly List<GameObject> roots = new List<GameObject>();
         internal static readonly List<Invocation> invokes = new List<Invocation>();
+        private static readonly HashSet<GameObject> hovered = new HashSet<GameObject>();
         private static long frames;
 
         internal class Invocation
@@ -29,6 +30,7 @@ namespace UnityEngine
         {
             roots.Clear();
             invokes.Clear();
+            hovered.Clear();
             Resources.assets.Clear();
             frames = 0;
             Time.time = 0;
@@ -139,19 +141,23 @@ namespace UnityEngine
                         Target(words[1], g => g.GetComponent<TMP_InputField>().text = parts.Length > 2 ? parts[2] : "");
                         break;
                     case "enter":
+                        // As in Unity, the pointer is also over the object's parents.
                         Target(words[1], g =>
                         {
-                            var data = new PointerEventData { position = Input.mousePosition };
-                            g.components.OfType<IPointerEnterHandler>().ToList().ForEach(h => h.OnPointerEnter(data));
-                            Fire(g, EventTriggerType.PointerEnter, data);
+                            for (Transform t = g.transform; t != null; t = t.parent)
+                                if (hovered.Add(t.gameObject))
+                                    Pointer(t.gameObject, EventTriggerType.PointerEnter);
                         });
                         break;
                     case "exit":
+                        // The pointer leaves the object and its children, back to its parent.
                         Target(words[1], g =>
                         {
-                            var data = new PointerEventData { position = Input.mousePosition };
-                            g.components.OfType<IPointerExitHandler>().ToList().ForEach(h => h.OnPointerExit(data));
-                            Fire(g, EventTriggerType.PointerExit, data);
+                            foreach (GameObject left in hovered.Where(h => IsUnder(h, g)).ToList())
+                            {
+                                hovered.Remove(left);
+                                Pointer(left, EventTriggerType.PointerExit);
+                            }
                         });
                         break;
                     case "mouse":
@@ -203,6 +209,24 @@ namespace UnityEngine
             var position = new Vector3(x, y, 0);
             Input.mouseDelta = Input.mouseDelta + (position - Input.mousePosition);
             Input.mousePosition = position;
+        }
+
+        private static bool IsUnder(GameObject child, GameObject ancestor)
+        {
+            for (Transform t = child.transform; t != null; t = t.parent)
+                if (t.gameObject == ancestor)
+                    return true;
+            return false;
+        }
+
+        private static void Pointer(GameObject target, EventTriggerType type)
+        {
+            var data = new PointerEventData { position = Input.mousePosition };
+            if (type == EventTriggerType.PointerEnter)
+                target.components.OfType<IPointerEnterHandler>().ToList().ForEach(h => h.OnPointerEnter(data));
+            else
+                target.components.OfType<IPointerExitHandler>().ToList().ForEach(h => h.OnPointerExit(data));
+            Fire(target, type, data);
         }
 
         private static void Fire(GameObject target, EventTriggerType type, PointerEventData data)
