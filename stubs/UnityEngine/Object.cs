@@ -29,9 +29,8 @@ namespace UnityEngine
         {
             if (obj is GameObject gameObject)
             {
-                gameObject.transform.SetParent(null);
-                Host.roots.Remove(gameObject);
                 gameObject.MarkDestroyed();
+                gameObject.transform.SetParent(null);
             }
             else if (obj is Component component)
             {
