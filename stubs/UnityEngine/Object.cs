@@ -213,7 +213,6 @@ namespace UnityEngine
         private Transform parentTransform;
         public Vector3 localPosition { get; set; }
         public Vector3 localScale { get; set; } = new Vector3(1, 1, 1);
-        public int childCount => children.Count;
         public Transform parent => parentTransform;
 
         public Vector3 position
