@@ -64,7 +64,7 @@ namespace UnityEngine
         public static void Frame()
         {
             Time.time = ++frames * Time.deltaTime;
-            List<MonoBehaviour> behaviours = ActiveObjects().SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
+            List<MonoBehaviour> behaviours = Behaviours();
             foreach (MonoBehaviour behaviour in behaviours.Where(b => !b.awoken))
             {
                 behaviour.awoken = true;
@@ -100,9 +100,11 @@ namespace UnityEngine
 
         public static void Quit()
         {
-            foreach (MonoBehaviour behaviour in ActiveObjects().SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList())
+            foreach (MonoBehaviour behaviour in Behaviours())
                 behaviour.SendMessage("OnApplicationQuit");
         }
+
+        private static List<MonoBehaviour> Behaviours() => ActiveObjects().SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
 
         // Reads commands until `quit` or the end of input; both quit the application.
         public static void Run()
@@ -126,8 +128,8 @@ namespace UnityEngine
                     case "click":
                         Target(words[1], g =>
                         {
-                            Fire(g, EventTriggerType.PointerDown, new PointerEventData { position = Input.mousePosition });
-                            Fire(g, EventTriggerType.PointerUp, new PointerEventData { position = Input.mousePosition });
+                            Fire(g, EventTriggerType.PointerDown);
+                            Fire(g, EventTriggerType.PointerUp);
                             Button button = g.GetComponent<Button>();
                             if (button != null && button.enabled)
                                 button.onClick.Invoke();
@@ -226,11 +228,12 @@ namespace UnityEngine
                 target.components.OfType<IPointerEnterHandler>().ToList().ForEach(h => h.OnPointerEnter(data));
             else
                 target.components.OfType<IPointerExitHandler>().ToList().ForEach(h => h.OnPointerExit(data));
-            Fire(target, type, data);
+            Fire(target, type);
         }
 
-        private static void Fire(GameObject target, EventTriggerType type, PointerEventData data)
+        private static void Fire(GameObject target, EventTriggerType type)
         {
+            var data = new PointerEventData { position = Input.mousePosition };
             foreach (EventTrigger trigger in target.components.OfType<EventTrigger>())
                 trigger.Fire(type, data);
         }
