@@ -18,7 +18,8 @@ public class InicioTests : PruebaDeEscena
     [Fact]
     public void J2_CargarVideoLoNombraPorElCampoOPorElArchivoYLoGuarda()
     {
-        string salida = Correr(O("type NombreVideo Fisica I", "click CargarVideo", Video(), "click CargarVideo", Video("Quimica.mov"), "show CargaVideo"));
+        string salida = Correr(O("type NombreVideo Fisica I", "click CargarVideo", Video(), "click CargarVideo", Video("Quimica.mov"),
+                                 "click CargarVideo", Video("clase_de_filosofia.mp4"), "show CargaVideo"));
 
         Assert.Contains("Seleccionar video\n  Videos (*.mp4, *.mov)\n  Todos los archivos (*.*)", salida);
         Assert.Contains("Nombre [0] \"Fisica I\"", salida);
@@ -27,7 +28,8 @@ public class InicioTests : PruebaDeEscena
         Assert.Contains("\"nombreVideo\": \"Fisica I\"", guardados);
         Assert.Contains("\"jsonAsociado\": \"clase_de_f.json\"", guardados);
         Assert.Contains("\"jsonAsociado\": \"quimica.json\"", guardados);
-        Assert.Equal(2, Componente<ExploradorDeArchivos>("CargaVideo").getCantidadRepository());
+        Assert.Contains("\"jsonAsociado\": \"clase_de_f2.json\"", guardados);
+        Assert.Equal(3, Componente<ExploradorDeArchivos>("CargaVideo").getCantidadRepository());
     }
 
     [Fact]

@@ -76,7 +76,13 @@ namespace Sources
                                      nombreLimpio;
             
             
-            return nombreParaJson.ToLower() + ".json";
+            // otro video con el mismo nombre recortado recibe un número, para no pisar sus segmentos
+            string nombreJson = nombreParaJson.ToLower() + ".json";
+            for (int copia = 2; dirigidorRepository.getDirigidores().Exists(d => d.getJsonAsociado == nombreJson && d.getURL() != videoPath); copia++)
+            {
+                nombreJson = nombreParaJson.ToLower() + copia + ".json";
+            }
+            return nombreJson;
         }
 
         public List<Dirigidor> getDirigidores()

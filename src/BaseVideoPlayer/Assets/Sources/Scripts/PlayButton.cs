@@ -77,7 +77,7 @@ namespace Sources.Scripts
 
         public void UpdateButtonImage()
         {
-            if (buttonImage == null || playSprite == null || pauseSprite == null)
+            if (buttonImage == null || playSprite == null || pauseSprite == null || videoPlayer == null)
                 return;
 
             // Cambiar la imagen según el estado
