@@ -5,7 +5,7 @@ using Xunit;
 public class InicioTests : PruebaDeEscena
 {
     [Fact]
-    public void J1_ElMenuDeInicioListaLosVideosGuardadosConNombreYDuracion()
+    public void ElMenuDeInicioListaLosVideosGuardadosConNombreYDuracion()
     {
         Correr(CargarYAbrir(segundos: 3725));
 
@@ -16,7 +16,7 @@ public class InicioTests : PruebaDeEscena
     }
 
     [Fact]
-    public void J2_CargarVideoLoNombraPorElCampoOPorElArchivoYLoGuarda()
+    public void CargarVideoLoNombraPorElCampoOPorElArchivoYLoGuarda()
     {
         string salida = Correr(O("type NombreVideo Fisica I", "click CargarVideo", Video(), "click CargarVideo", Video("Quimica.mov"),
                                  "click CargarVideo", Video("clase_de_filosofia.mp4"), "show CargaVideo"));
@@ -33,7 +33,7 @@ public class InicioTests : PruebaDeEscena
     }
 
     [Fact]
-    public void J2_UnPanelCanceladoOUnArchivoQueNoExisteNoCarganNada()
+    public void UnPanelCanceladoOUnArchivoQueNoExisteNoCarganNada()
     {
         string salida = Correr(O("click CargarVideo", "", "click CargarVideo", Path.Combine(carpeta, "no.mp4"), "show CargaVideo"));
 

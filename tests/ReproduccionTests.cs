@@ -11,7 +11,7 @@ public class ReproduccionTests : PruebaDeEscena
     private static VideoPlayer Video() => Componente<VideoPlayer>("Video");
 
     [Fact]
-    public void J3_AbrirUnaTarjetaReproduceElVideoYCargaSusSegmentos()
+    public void AbrirUnaTarjetaReproduceElVideoYCargaSusSegmentos()
     {
         File.WriteAllText(Path.Combine(carpeta, "clase_de_f.json"),
             "{\"segmentos\":[{\"descripcion\":\"Guardado\",\"autor\":\"Autor\",\"inicioSegmento\":30,\"finSegmento\":1,\"correlatividades\":\"\"}]}");
@@ -27,7 +27,7 @@ public class ReproduccionTests : PruebaDeEscena
     }
 
     [Fact]
-    public void J4_PlayPausaConBotonYEspacioCambiaLosSpritesYMuestraElIcono()
+    public void PlayPausaConBotonYEspacioCambiaLosSpritesYMuestraElIcono()
     {
         Iniciar(CargarYAbrir(), O("click PlayPausa"));
         Assert.False(Video().isPlaying);
@@ -43,7 +43,7 @@ public class ReproduccionTests : PruebaDeEscena
     }
 
     [Fact]
-    public void J4_EspacioNoHaceNadaAlCrearUnSegmentoNiEnElMenuDeInicio()
+    public void EspacioNoHaceNadaAlCrearUnSegmentoNiEnElMenuDeInicio()
     {
         Iniciar(CargarYAbrir(), O("mouse 1 0", "click CrearSegmento", "key Space"));
         Assert.False(Video().isPlaying);
@@ -54,7 +54,7 @@ public class ReproduccionTests : PruebaDeEscena
     }
 
     [Fact]
-    public void J5_AvanzarYRetrocederQuedaEntreCeroYElLargo()
+    public void AvanzarYRetrocederQuedaEntreCeroYElLargo()
     {
         Iniciar(CargarYAbrir(), O("click PlayPausa"));
 
@@ -69,7 +69,7 @@ public class ReproduccionTests : PruebaDeEscena
     }
 
     [Fact]
-    public void J6_LasVelocidadesCambianElVideoYElTonoDelAudio()
+    public void LasVelocidadesCambianElVideoYElTonoDelAudio()
     {
         Iniciar(CargarYAbrir());
         foreach (var (boton, velocidad) in new[] { ("X1.2", 1.2f), ("X1.5", 1.5f), ("X2", 2f), ("X1", 1f) })
@@ -83,7 +83,7 @@ public class ReproduccionTests : PruebaDeEscena
     }
 
     [Fact]
-    public void J7_ElPuntoSigueAlVideoYArrastrarloOPresionarLaBarraBusca()
+    public void ElPuntoSigueAlVideoYArrastrarloOPresionarLaBarraBusca()
     {
         Iniciar(CargarYAbrir(), O("wait 10", "mouse 1 0", "click PlayPausa"));
         Assert.Equal("00:00:10", Texto("Contador"));
@@ -100,7 +100,7 @@ public class ReproduccionTests : PruebaDeEscena
     }
 
     [Fact]
-    public void J20_LosControlesSeOcultanQuietosAlReproducirYElCursorALos4Segundos()
+    public void LosControlesSeOcultanQuietosAlReproducirYElCursorALos4Segundos()
     {
         Iniciar(CargarYAbrir(), O("mouse 1 0", "wait 2.1"));
         Assert.Null(Host.Find("Controles"));
@@ -117,7 +117,7 @@ public class ReproduccionTests : PruebaDeEscena
     }
 
     [Fact]
-    public void J21_ElSegundoBotonSeVeConElPunteroEnLaBarraOEnElY2SegundosDespues()
+    public void ElSegundoBotonSeVeConElPunteroEnLaBarraOEnElY2SegundosDespues()
     {
         Iniciar(O("wait 2.5"));
         Image boton = Componente<Image>("BotonBarra");
@@ -135,7 +135,7 @@ public class ReproduccionTests : PruebaDeEscena
     }
 
     [Fact]
-    public void J22_ElBotonArrastradoSigueAlPunteroConAlfa06()
+    public void ElBotonArrastradoSigueAlPunteroConAlfa06()
     {
         Iniciar(O("mouse 100 100", "drag CrearSegmento 300 250"));
         Assert.Equal(new Vector2(200, 150), (Vector2)Host.Find("CrearSegmento").transform.localPosition);

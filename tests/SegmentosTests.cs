@@ -14,7 +14,7 @@ public class SegmentosTests : PruebaDeEscena
     private string Guardado() => File.ReadAllText(Path.Combine(carpeta, "clase_de_f.json"));
 
     [Fact]
-    public void J8_CrearSegmentosPausaYLaTarjetaMuestraSusDatos()
+    public void CrearSegmentosPausaYLaTarjetaMuestraSusDatos()
     {
         Iniciar(CargarYAbrir(), O("wait 5", "mouse 1 0", "click CrearSegmento"));
         Assert.NotNull(Host.Find("MenuCreacion"));
@@ -32,7 +32,7 @@ public class SegmentosTests : PruebaDeEscena
     }
 
     [Fact]
-    public void J9_ElMenuSeMuestraYOcultaYUnaTarjetaVaASuInicio()
+    public void ElMenuSeMuestraYOcultaYUnaTarjetaVaASuInicio()
     {
         Iniciar(CargarYAbrir(), CrearSegmento("A"), O("wait 10", "mouse 9 0", "click PlayPausa", "click MostrarSegmentos"));
         Assert.Equal(1, Host.Find("MenuDeSegmento").transform.GetSiblingIndex());
@@ -47,7 +47,7 @@ public class SegmentosTests : PruebaDeEscena
     }
 
     [Fact]
-    public void J10_SiguienteYAnteriorEnLosExtremosYAntesDelPrimero()
+    public void SiguienteYAnteriorEnLosExtremosYAntesDelPrimero()
     {
         Iniciar(CargarYAbrir(), O("key RightArrow"), CrearSegmento("A"), O("key RightArrow"), CrearSegmento("B"),
             O("key RightArrow"), CrearSegmento("C"), O("mouse 9 0", "click PlayPausa"));
@@ -69,7 +69,7 @@ public class SegmentosTests : PruebaDeEscena
     }
 
     [Fact]
-    public void J11_ModoBorrarPoneRojasLasTarjetasYBorraLaTocada()
+    public void ModoBorrarPoneRojasLasTarjetasYBorraLaTocada()
     {
         Iniciar(CargarYAbrir(), CrearSegmento("A"), CrearSegmento("B"), CrearSegmento("C"), O("wait 3", "click ModoBorrar"));
         Assert.Equal(new Color(1.0f, 0.6157f, 0.6157f, 1.0f), Componente<Image>("Segmento(Clone)#3").color);
@@ -83,7 +83,7 @@ public class SegmentosTests : PruebaDeEscena
     }
 
     [Fact]
-    public void J11_LosIdsSiguenTrasBorrarYVuelvenAEmpezarAlRecargar()
+    public void LosIdsSiguenTrasBorrarYVuelvenAEmpezarAlRecargar()
     {
         Iniciar(CargarYAbrir(), CrearSegmento("A"), CrearSegmento("B"), CrearSegmento("C"),
             O("click ModoBorrar", "click Segmento(Clone)#2", "click ModoBorrar"), CrearSegmento("D"));
@@ -96,7 +96,7 @@ public class SegmentosTests : PruebaDeEscena
     }
 
     [Fact]
-    public void J12_ModoEdicionCambiaLoIngresadoYDejaLoVacio()
+    public void ModoEdicionCambiaLoIngresadoYDejaLoVacio()
     {
         Iniciar(CargarYAbrir(), CrearSegmento("A", "Tema 1"), O("click ModoEdicion"));
         Assert.Equal(new Color(0.7294f, 1.0f, 0.7451f, 1.0f), Componente<Image>("Segmento(Clone)").color);
@@ -109,7 +109,7 @@ public class SegmentosTests : PruebaDeEscena
     }
 
     [Fact]
-    public void J13_LaBusquedaMiraDescripcionYCorrelatividadesSinMayusculas()
+    public void LaBusquedaMiraDescripcionYCorrelatividadesSinMayusculas()
     {
         Iniciar(CargarYAbrir(), CrearSegmento("Introduccion", "Tema 1"), CrearSegmento("Leyes de Newton"), CrearSegmento("Energia", "newton"));
 
@@ -122,7 +122,7 @@ public class SegmentosTests : PruebaDeEscena
     }
 
     [Fact]
-    public void J14_AmbosBotonesOrdenanElMenuPorTiempo()
+    public void AmbosBotonesOrdenanElMenuPorTiempo()
     {
         Iniciar(CargarYAbrir(), O("key RightArrow"), CrearSegmento("Tarde"), O("key LeftArrow"), CrearSegmento("Temprano"));
         Assert.Equal(new[] { "Tarde", "Temprano" }, Descripciones());
@@ -136,7 +136,7 @@ public class SegmentosTests : PruebaDeEscena
     }
 
     [Fact]
-    public void J15_FinalizarSegmentoPoneElFinYSuTexto()
+    public void FinalizarSegmentoPoneElFinYSuTexto()
     {
         Iniciar(CargarYAbrir(), CrearSegmento("A"));
         Segmento segmento = Creador().getSegmentoRepository()[0];
@@ -148,7 +148,7 @@ public class SegmentosTests : PruebaDeEscena
     }
 
     [Fact]
-    public void J16_LosSegmentosSeGuardanCada300SegundosYAlSalirYSeCarganDeNuevo()
+    public void LosSegmentosSeGuardanCada300SegundosYAlSalirYSeCarganDeNuevo()
     {
         Iniciar(CargarYAbrir(), O("wait 3"), CrearSegmento("A"));
         Assert.DoesNotContain("\"A\"", Guardado());
@@ -164,7 +164,7 @@ public class SegmentosTests : PruebaDeEscena
     }
 
     [Fact]
-    public void J17_VolverAlMenuGuardaQuitaLasTarjetasYNoPierdeNada()
+    public void VolverAlMenuGuardaQuitaLasTarjetasYNoPierdeNada()
     {
         Iniciar(CargarYAbrir(), CrearSegmento("A"), O("mouse 9 0", "click Volver"));
         Assert.NotNull(Host.Find("CargaVideo"));
@@ -179,7 +179,7 @@ public class SegmentosTests : PruebaDeEscena
     }
 
     [Fact]
-    public void J18_ElMenuDeSegmentosSeDesplazaHastaQueLaUltimaTarjetaLlegaAlCentro()
+    public void ElMenuDeSegmentosSeDesplazaHastaQueLaUltimaTarjetaLlegaAlCentro()
     {
         Iniciar(CargarYAbrir(), CrearSegmento("A"), CrearSegmento("B"), CrearSegmento("C"), CrearSegmento("D"), CrearSegmento("E"));
         Transform ultima = Host.Find("Segmento(Clone)#5").transform;
@@ -189,7 +189,7 @@ public class SegmentosTests : PruebaDeEscena
     }
 
     [Fact]
-    public void J19_ElMenuDeInicioSeDesplazaSobreLasTarjetasDeVideos()
+    public void ElMenuDeInicioSeDesplazaSobreLasTarjetasDeVideos()
     {
         Iniciar(O("click CargarVideo", Video("a.mp4"), "click CargarVideo", Video("b.mp4"), "click CargarVideo", Video("c.mp4")));
         Transform ultima = Host.Find("Dirigidor(Clone)#3").transform;

@@ -11,7 +11,7 @@ public class HoverController : MonoBehaviour, IPointerEnterHandler, IPointerExit
     private float tiempoHover = 2.0f;
     private bool cursorEnPrimera = false;
     private bool cursorEnBoton = false;
-    private bool botonPresionado = false; // Nuevo estado para controlar el botón presionado
+    private bool botonPresionado = false; // Estado para controlar el botón presionado
 
     void Start() {
         if (segundoBoton != null) {
@@ -34,13 +34,13 @@ public class HoverController : MonoBehaviour, IPointerEnterHandler, IPointerExit
             entryExit.callback.AddListener((data) => { OnBotonExit((PointerEventData)data); });
             trigger.triggers.Add(entryExit);
 
-            // Nuevo evento - Mouse presionado
+            // Evento de mouse presionado
             EventTrigger.Entry entryDown = new EventTrigger.Entry();
             entryDown.eventID = EventTriggerType.PointerDown;
             entryDown.callback.AddListener((data) => { OnBotonDown((PointerEventData)data); });
             trigger.triggers.Add(entryDown);
 
-            // Nuevo evento - Mouse soltado
+            // Evento de mouse soltado
             EventTrigger.Entry entryUp = new EventTrigger.Entry();
             entryUp.eventID = EventTriggerType.PointerUp;
             entryUp.callback.AddListener((data) => { OnBotonUp((PointerEventData)data); });
@@ -86,7 +86,7 @@ public class HoverController : MonoBehaviour, IPointerEnterHandler, IPointerExit
         tiempoHover = 2.0f;
     }
 
-    // Nuevos métodos - Mouse presionado en el botón
+    // Mouse presionado y soltado en el botón
     private void OnBotonDown(PointerEventData eventData) {
         botonPresionado = true;
         imagenBoton.enabled = true; // Mostrar imagen al presionar
@@ -104,13 +104,13 @@ public class HoverController : MonoBehaviour, IPointerEnterHandler, IPointerExit
         
     
 
-    // Ajustado para ser más estricto según requisitos
+    // Oculta la imagen si el cursor no está en ella ni en el botón, ni el botón está presionado
     private void ActualizarEstadoBoton() {
         if (!cursorEnPrimera && !cursorEnBoton && !botonPresionado) {
             imagenBoton.enabled = false;
         }
     }
-    //ajustado para ver si el raton esta en la imagen raw
+    //indica si el raton esta en la imagen raw
     public bool IsCursorEnPrimera() {
         return cursorEnPrimera;
     }
