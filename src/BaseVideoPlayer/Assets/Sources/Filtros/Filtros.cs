@@ -26,7 +26,7 @@ namespace Sources{
     public void filtrarPorTiempo() {
 
                 segmentosFiltrados = creadorDeSegmentos.getSegmentoRepository()
-                                     .OrderBy(Segmento => Segmento.inicioSegmento)
+                                     .OrderBy(segmento => segmento.inicioSegmento)
                                      .ToList();
     
             

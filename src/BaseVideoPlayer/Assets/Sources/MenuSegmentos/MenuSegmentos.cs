@@ -206,13 +206,13 @@ namespace Sources
             }
             else
             {
-                foreach (Segmento Segmento in creadorDeSegmentos.getSegmentoRepository())
+                foreach (Segmento segmento in creadorDeSegmentos.getSegmentoRepository())
                 {
 
-                    cambiarColorABoton(Segmento.getBoton(), colorRojo);
+                    cambiarColorABoton(segmento.getBoton(), colorRojo);
                     // Desuscribir eventos anteriores antes de añadir uno nuevo
-                    Segmento.getBoton().onClick.RemoveAllListeners();
-                    Segmento.getBoton().onClick.AddListener(() => creadorDeSegmentos.eliminarSegmento(Segmento, jsonAsociado));
+                    segmento.getBoton().onClick.RemoveAllListeners();
+                    segmento.getBoton().onClick.AddListener(() => creadorDeSegmentos.eliminarSegmento(segmento, jsonAsociado));
 
 
                 }
@@ -222,15 +222,15 @@ namespace Sources
 
         public void volverDeCualquierModo()
         {
-                foreach (Segmento Segmento in creadorDeSegmentos.getSegmentoRepository())
+                foreach (Segmento segmento in creadorDeSegmentos.getSegmentoRepository())
                 {
 
-                    cambiarColorABoton(Segmento.getBoton(), Color.white);
+                    cambiarColorABoton(segmento.getBoton(), Color.white);
                     // Desuscribir eventos anteriores antes de añadir uno nuevo
-                    Segmento.getBoton().onClick.RemoveAllListeners();
-                    Segmento.getBoton().onClick.AddListener(() => pointReproductor.irASegmento(Segmento.getInicio()));
-                    activarIconoEdicion(Segmento, false);
-                    creadorDeSegmentos.activarIngresoDeDescYCorr(Segmento, false);
+                    segmento.getBoton().onClick.RemoveAllListeners();
+                    segmento.getBoton().onClick.AddListener(() => pointReproductor.irASegmento(segmento.getInicio()));
+                    activarIconoEdicion(segmento, false);
+                    creadorDeSegmentos.activarIngresoDeDescYCorr(segmento, false);
 
 
                 }
@@ -239,10 +239,10 @@ namespace Sources
             modoBorrar = false;
         }
 
-        private void cambiarColorABoton(Button boton, Color color1)
+        private void cambiarColorABoton(Button boton, Color color)
         {
             // Cambiar el color de la imagen del botón
-            boton.image.color = Color.Lerp(color1, Color.black, 0.0f);
+            boton.image.color = Color.Lerp(color, Color.black, 0.0f);
         }
 
         public void removePrefab(Segmento segmento)
@@ -253,12 +253,12 @@ namespace Sources
         public void cambiarAModoEdicion()
         {
             Color colorVerde = new Color(0.7294f, 1.0f, 0.7451f, 1.0f);
-            foreach (Segmento Segmento in creadorDeSegmentos.getSegmentoRepository())
+            foreach (Segmento segmento in creadorDeSegmentos.getSegmentoRepository())
             {
-                cambiarColorABoton(Segmento.getBoton(), colorVerde);
-                Segmento.getBoton().onClick.RemoveAllListeners();
-                Segmento.getBoton().onClick.AddListener(() => creadorDeSegmentos.cambiarAEdicionLosPrefabs(Segmento));
-                activarIconoEdicion(Segmento, true);
+                cambiarColorABoton(segmento.getBoton(), colorVerde);
+                segmento.getBoton().onClick.RemoveAllListeners();
+                segmento.getBoton().onClick.AddListener(() => creadorDeSegmentos.cambiarAEdicionLosPrefabs(segmento));
+                activarIconoEdicion(segmento, true);
             }
             modoEdicion = true;
         }

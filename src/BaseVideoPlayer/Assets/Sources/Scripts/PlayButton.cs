@@ -9,7 +9,7 @@ namespace Sources.Scripts
         
         private VideoPlayer videoPlayer; 
         public Image buttonImage;
-        private Image buttonImage2;
+        private Image iconImage;
         public GameObject buttonGameObject;
         public Sprite playSprite; 
         public Sprite pauseSprite;
@@ -29,9 +29,9 @@ namespace Sources.Scripts
             }
 
             buttonImage.sprite = pauseSprite;
-            buttonImage2 = buttonGameObject.GetComponent<Image>();
+            iconImage = buttonGameObject.GetComponent<Image>();
             
-            buttonImage2.sprite = playSprite;
+            iconImage.sprite = playSprite;
         }
 
         void Update()
@@ -82,7 +82,7 @@ namespace Sources.Scripts
 
             // Cambiar la imagen según el estado
             buttonImage.sprite = videoPlayer.isPlaying ? pauseSprite : playSprite;
-            buttonImage2.sprite = videoPlayer.isPlaying ? playSprite : pauseSprite;
+            iconImage.sprite = videoPlayer.isPlaying ? playSprite : pauseSprite;
         }
 
 

@@ -10,7 +10,7 @@ namespace Sources.Scripts
     public class Segmento
     {
 
-        PointReproductor PointReproductor;
+        PointReproductor pointReproductor;
 
         private GameObject prefabDeEsteSegmento;
         private Button boton;

@@ -18,7 +18,7 @@ public class CreadorDeSegmentos : MonoBehaviour
     private GameObject targetMenu;
     private Transform menuDesactivado;
 
-    private List<Segmento> segmentoFilter;
+    private List<Segmento> segmentosFiltrados;
 
     public PlayButton playButton;
     public PointReproductor pointReproductor;
@@ -30,8 +30,8 @@ public class CreadorDeSegmentos : MonoBehaviour
     private string autor;
     private string descripcion;
     private string correlatividad;
-    private float tiemIn;
-    private float tiemFin;
+    private float inicioDelSegmento;
+    private float finDelSegmento;
     public float idUltimoJason;
     private float posicionX;
     public int contadorDeSegmentos;
@@ -120,10 +120,10 @@ public class CreadorDeSegmentos : MonoBehaviour
         autor = "Autor";
 
     
-        tiemIn = pointReproductor.getVideoTime();
-        tiemFin = 1;
+        inicioDelSegmento = pointReproductor.getVideoTime();
+        finDelSegmento = 1;
 
-        Segmento segmento = new Segmento(descripcion, autor, tiemIn, tiemFin, correlatividad);
+        Segmento segmento = new Segmento(descripcion, autor, inicioDelSegmento, finDelSegmento, correlatividad);
         
         segmentoRepository.saveSegmento(segmento);
 
@@ -175,7 +175,7 @@ public class CreadorDeSegmentos : MonoBehaviour
             metodoPosicionX = 400f;
         }
 
-        GameObject newMenu;
+        GameObject nuevaTarjeta;
         
         RectTransform rectTransform = segmentPrefab.GetComponent<RectTransform>();
 
@@ -189,23 +189,23 @@ public class CreadorDeSegmentos : MonoBehaviour
             distanciaEntreSegmentos = new Vector3(posicionX, metodoPosicionX, 0);
             
             rectTransform.localScale = new Vector3(0.06265531f, 0.1165326f, 0.1165326f);
-            newMenu = Instantiate(segmentPrefab,  distanciaEntreSegmentos, Quaternion.identity, menuDesactivado);
+            nuevaTarjeta = Instantiate(segmentPrefab,  distanciaEntreSegmentos, Quaternion.identity, menuDesactivado);
             
             contadorDeSegmentos++; 
 
         }else{//caso en donde es el primer elemento
             
-            newMenu = Instantiate(segmentPrefab,  this.transform.position + new Vector3(0, metodoPosicionY, 0), Quaternion.identity, menuDesactivado);
+            nuevaTarjeta = Instantiate(segmentPrefab,  this.transform.position + new Vector3(0, metodoPosicionY, 0), Quaternion.identity, menuDesactivado);
         }
         
 
-        Button btn = newMenu.GetComponent<Button>();
+        Button btn = nuevaTarjeta.GetComponent<Button>();
         ultimoSegmento.asignarBoton(btn);
 
 
         asignarSegmento(ultimoSegmento);
-        ultimoSegmento.asignarPrefab(newMenu);
-        menuSegmentos.setSegmentos(newMenu);
+        ultimoSegmento.asignarPrefab(nuevaTarjeta);
+        menuSegmentos.setSegmentos(nuevaTarjeta);
     }
     
     private void asignarSegmento(Segmento segmento){
@@ -299,14 +299,14 @@ public class CreadorDeSegmentos : MonoBehaviour
         GameObject segmentPrefab = segmento.getPrefab();
         GameObject hijoprefab = segmentPrefab.transform.GetChild(0).gameObject;
 
-        GameObject p1 = hijoprefab.transform.GetChild(5).gameObject;
-        GameObject p2 = hijoprefab.transform.GetChild(6).gameObject;
-        GameObject p3 = hijoprefab.transform.GetChild(7).gameObject;
+        GameObject campoDescripcion = hijoprefab.transform.GetChild(5).gameObject;
+        GameObject campoCorrelatividades = hijoprefab.transform.GetChild(6).gameObject;
+        GameObject botonConfirmar = hijoprefab.transform.GetChild(7).gameObject;
 
 
-        p1.gameObject.SetActive(activacion);
-        p2.gameObject.SetActive(activacion);
-        p3.SetActive(activacion);
+        campoDescripcion.gameObject.SetActive(activacion);
+        campoCorrelatividades.gameObject.SetActive(activacion);
+        botonConfirmar.SetActive(activacion);
         intpuTextsDesplegados = activacion;
 
         playButton.modoEdicionActivo(activacion);
@@ -328,14 +328,14 @@ public class CreadorDeSegmentos : MonoBehaviour
         GameObject segmentPrefab = segmento.getPrefab();
         GameObject hijoprefab = segmentPrefab.transform.GetChild(0).gameObject;
 
-        GameObject p1 = hijoprefab.transform.GetChild(5).gameObject;
-        GameObject p2 = hijoprefab.transform.GetChild(6).gameObject;
+        GameObject campoDescripcion = hijoprefab.transform.GetChild(5).gameObject;
+        GameObject campoCorrelatividades = hijoprefab.transform.GetChild(6).gameObject;
 
-        TMP_InputField tMPDescrip = p1.GetComponentInChildren<TMP_InputField>();
-        TMP_InputField tMPcorr = p2.GetComponentInChildren<TMP_InputField>();
+        TMP_InputField inputDescripcion = campoDescripcion.GetComponentInChildren<TMP_InputField>();
+        TMP_InputField inputCorrelatividades = campoCorrelatividades.GetComponentInChildren<TMP_InputField>();
 
-        string descripcion = tMPDescrip.text;
-        string correlatividades = tMPcorr.text;
+        string descripcion = inputDescripcion.text;
+        string correlatividades = inputCorrelatividades.text;
         
         if(!string.IsNullOrWhiteSpace(descripcion)){
             segmento.setDescripcion(descripcion);
@@ -348,8 +348,8 @@ public class CreadorDeSegmentos : MonoBehaviour
         setearTextos(segmento.getPrefab(), segmento);
         activarIngresoDeDescYCorr(segmento, false);
 
-        tMPDescrip.text = "";
-        tMPcorr.text = ""; 
+        inputDescripcion.text = "";
+        inputCorrelatividades.text = ""; 
         
 
     }
@@ -414,10 +414,10 @@ public class CreadorDeSegmentos : MonoBehaviour
 
     public void finalizarSegmento(Segmento segmento, float tiempoFinal){
 
-        GameObject p1 = segmento.getPrefab().transform.GetChild(0).gameObject;
-        GameObject p2 = p1.transform.GetChild(3).gameObject;
+        GameObject hijoprefab = segmento.getPrefab().transform.GetChild(0).gameObject;
+        GameObject campoFin = hijoprefab.transform.GetChild(3).gameObject;
 
-        TMP_Text textoFinal = p2.gameObject.transform.GetComponent<TMP_Text>();
+        TMP_Text textoFinal = campoFin.gameObject.transform.GetComponent<TMP_Text>();
 
         segmento.setFin(tiempoFinal);
         string tiempoFin = ConvertirIntAHoraMinutoSegundo((int)tiempoFinal);
@@ -454,8 +454,8 @@ public class CreadorDeSegmentos : MonoBehaviour
         }
         else
         {
-            segmentoFilter = SegmentoFilter.FiltrarPorCoincidencia(getSegmentoRepository(), texto);
-            filtrarSegmentos(segmentoFilter);
+            segmentosFiltrados = SegmentoFilter.FiltrarPorCoincidencia(getSegmentoRepository(), texto);
+            filtrarSegmentos(segmentosFiltrados);
             _yaSeEjecuto = false;
         }
 
