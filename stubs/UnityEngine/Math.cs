@@ -75,13 +75,6 @@ namespace UnityEngine
         }
 
         public static Color white => new Color(1, 1, 1, 1);
-        public static Color black => new Color(0, 0, 0, 1);
-
-        public static Color Lerp(Color a, Color b, float t)
-        {
-            t = Mathf.Clamp(t, 0f, 1f);
-            return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
-        }
 
         public override string ToString() => $"RGBA({r:0.000}, {g:0.000}, {b:0.000}, {a:0.000})";
     }

@@ -72,7 +72,6 @@ namespace UnityEngine
         public bool activeSelf { get; private set; } = true;
         public string tag { get; set; } = "Untagged";
         public Transform transform => (Transform)components[0];
-        public GameObject gameObject => this;
 
         public GameObject(string name)
         {

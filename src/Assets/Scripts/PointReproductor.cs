@@ -55,7 +55,7 @@ namespace Sources.Scripts
             GameObject playerVideo = GameObject.FindGameObjectWithTag("VideoTag");
             if (playerVideo != null)
             {
-                videoPlayer = (VideoPlayer)playerVideo.GetComponent<VideoPlayer>();
+                videoPlayer = playerVideo.GetComponent<VideoPlayer>();
             }
         }
 
@@ -87,12 +87,11 @@ namespace Sources.Scripts
             isDragging = true;
             draggedOneTime = true;
 
-            Vector2 mousePositionn = (Vector2)Input.mousePosition;
             Vector2 localMousePosition;
 
             // Obtener el Canvas Rect principal
             RectTransformUtility.ScreenPointToLocalPointInRectangle(
-                ballRectTransform.parent as RectTransform, mousePositionn, null, out localMousePosition);
+                ballRectTransform.parent as RectTransform, Input.mousePosition, null, out localMousePosition);
 
             // Limita la posición X del _ball
             float constrainedX = Mathf.Clamp(localMousePosition.x, minX, maxX);

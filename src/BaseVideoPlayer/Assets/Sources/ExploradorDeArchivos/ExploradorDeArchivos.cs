@@ -100,7 +100,7 @@ namespace Sources
         private string crearNombreVideo(string videoPath)
         {
             // Extraer el nombre del archivo sin extensión
-            string nombreArchivo = System.IO.Path.GetFileNameWithoutExtension(videoPath);
+            string nombreArchivo = Path.GetFileNameWithoutExtension(videoPath);
 
             // Si tiene menos de 10 caracteres, devolverlo tal cual
             if (nombreArchivo.Length < 10)

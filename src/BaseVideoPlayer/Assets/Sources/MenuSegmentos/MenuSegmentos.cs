@@ -242,7 +242,7 @@ namespace Sources
         private void cambiarColorABoton(Button boton, Color color)
         {
             // Cambiar el color de la imagen del botón
-            boton.image.color = Color.Lerp(color, Color.black, 0.0f);
+            boton.image.color = color;
         }
 
         public void removePrefab(Segmento segmento)
@@ -267,7 +267,7 @@ namespace Sources
         {
             try
             {
-                segmento.getPrefab().transform.GetChild(0).gameObject.transform.GetChild(8).gameObject.SetActive(activarIcono);
+                segmento.getPrefab().transform.GetChild(0).GetChild(8).gameObject.SetActive(activarIcono);
             }
             catch (System.NullReferenceException e)
             {

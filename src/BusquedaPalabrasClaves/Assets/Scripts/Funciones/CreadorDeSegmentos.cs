@@ -136,7 +136,7 @@ public class CreadorDeSegmentos : MonoBehaviour
     public void InstanciarSegmento(){
         
        
-        Segmento ultimoSegmento = segmentoRepository.getSegmentos().ToArray().Last();
+        Segmento ultimoSegmento = segmentoRepository.getSegmentos().Last();
        
         setearTextos(segmentPrefab, ultimoSegmento);
         instanciarUnSegmento(segmentPrefab, ultimoSegmento);
@@ -282,7 +282,7 @@ public class CreadorDeSegmentos : MonoBehaviour
 
         GameObject segmentPrefab = segmento.getPrefab();
         GameObject hijoprefab = segmentPrefab.transform.GetChild(0).gameObject;
-        GameObject botonEditorClick = hijoprefab.gameObject.transform.GetChild(7).gameObject;
+        GameObject botonEditorClick = hijoprefab.transform.GetChild(7).gameObject;
 
         //si se toca el segmento tambien se activa ingresar descripcion y correlatividades
         ToggleDescYCorr(segmento);
@@ -304,8 +304,8 @@ public class CreadorDeSegmentos : MonoBehaviour
         GameObject botonConfirmar = hijoprefab.transform.GetChild(7).gameObject;
 
 
-        campoDescripcion.gameObject.SetActive(activacion);
-        campoCorrelatividades.gameObject.SetActive(activacion);
+        campoDescripcion.SetActive(activacion);
+        campoCorrelatividades.SetActive(activacion);
         botonConfirmar.SetActive(activacion);
         intpuTextsDesplegados = activacion;
 
@@ -417,7 +417,7 @@ public class CreadorDeSegmentos : MonoBehaviour
         GameObject hijoprefab = segmento.getPrefab().transform.GetChild(0).gameObject;
         GameObject campoFin = hijoprefab.transform.GetChild(3).gameObject;
 
-        TMP_Text textoFinal = campoFin.gameObject.transform.GetComponent<TMP_Text>();
+        TMP_Text textoFinal = campoFin.GetComponent<TMP_Text>();
 
         segmento.setFin(tiempoFinal);
         string tiempoFin = ConvertirIntAHoraMinutoSegundo((int)tiempoFinal);
