@@ -64,7 +64,7 @@ namespace Sources
             }
             else
             {
-                Debug.Log("El �ltimo segmento ha alcanzado el centro derecho");
+                Debug.Log("El último segmento ha alcanzado el centro derecho");
                 DetenerMovimiento();
             }
         }
